@@ -9,12 +9,12 @@ namespace UiPathCnv.Infrastructure
     /// <summary>
     /// Convert result message.
     /// </summary>
-    public class ConvertResultMessage : ValueChangedMessage<(string sherpaProjectFilePath, string logText)>
+    public class ConvertResultMessage : ValueChangedMessage<(string logText, string projectFilePath)>
     {
         /// <summary>
-        /// Carries the project file path together with its log text as one tuple value.
+        /// Carries the log text together with the project file path as one tuple value.
         /// </summary>
-        public ConvertResultMessage((string sherpaProjectFilePath, string logText) log) 
+        public ConvertResultMessage((string logText, string projectFilePath) log) 
             : base(log)
         {
         }

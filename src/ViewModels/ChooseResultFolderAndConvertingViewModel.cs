@@ -46,7 +46,7 @@ namespace UiPathCnv.ViewModels
 
                 string path = Settings.Default.ResultFolder;
 
-                dialog.SelectedPath = FileHelper.GetInitialFolderForFolder(ref path);
+                dialog.SelectedPath = FileHelper.GetInitialFolderForFolder(path);
 
                 if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
@@ -58,7 +58,7 @@ namespace UiPathCnv.ViewModels
             ConvertCommand = new RelayCommand(() =>
             {
                 // Reset all four stage indicators so a repeated run does not start with the
-                // previous run's Complete states.
+                // previous run's Done states.
                 _this.ConvertStage = _this.LinkStage = _this.ArrangementStage = _this.SaveStage = StageEm.Inactive;
 
                 // Cancelling runs this callback, which throws OperationCanceledException. The
@@ -88,24 +88,24 @@ namespace UiPathCnv.ViewModels
                         string logText = string.Empty;
 
                         // One start/end pair per stage, in the order convert, link, arrangement,
-                        // save. Each callback only flips its own stage between Active and Complete
+                        // save. Each callback only flips its own stage between Working and Done
                         // on the UI thread.
                         IProgessCallback progessCallback = new ProgessCallback(
                             new StartEndCallback(
-                                () => Application.Current.Dispatcher.Invoke(() => _this.ConvertStage = StageEm.Active),
-                                () => Application.Current.Dispatcher.Invoke(() => _this.ConvertStage = StageEm.Complete)
+                                () => Application.Current.Dispatcher.Invoke(() => _this.ConvertStage = StageEm.Working),
+                                () => Application.Current.Dispatcher.Invoke(() => _this.ConvertStage = StageEm.Done)
                             ),
                             new StartEndCallback(
-                                () => Application.Current.Dispatcher.Invoke(() => _this.LinkStage = StageEm.Active),
-                                () => Application.Current.Dispatcher.Invoke(() => _this.LinkStage = StageEm.Complete)
+                                () => Application.Current.Dispatcher.Invoke(() => _this.LinkStage = StageEm.Working),
+                                () => Application.Current.Dispatcher.Invoke(() => _this.LinkStage = StageEm.Done)
                             ),
                             new StartEndCallback(
-                                () => Application.Current.Dispatcher.Invoke(() => _this.ArrangementStage = StageEm.Active),
-                                () => Application.Current.Dispatcher.Invoke(() => _this.ArrangementStage = StageEm.Complete)
+                                () => Application.Current.Dispatcher.Invoke(() => _this.ArrangementStage = StageEm.Working),
+                                () => Application.Current.Dispatcher.Invoke(() => _this.ArrangementStage = StageEm.Done)
                             ),
                             new StartEndCallback(
-                                () => Application.Current.Dispatcher.Invoke(() => _this.SaveStage = StageEm.Active),
-                                () => Application.Current.Dispatcher.Invoke(() => _this.SaveStage = StageEm.Complete)
+                                () => Application.Current.Dispatcher.Invoke(() => _this.SaveStage = StageEm.Working),
+                                () => Application.Current.Dispatcher.Invoke(() => _this.SaveStage = StageEm.Done)
                             )
                         );
                         ConvertSettings settings = new ConvertSettings(

@@ -75,7 +75,7 @@ namespace UiPathCnv.ViewModels
             ConvertCommand = new RelayCommand(() =>
             {
                 // Every run starts with all four stage indicators reset, so a finished or
-                // cancelled earlier run leaves no Done or Process marks behind.
+                // cancelled earlier run leaves no Done or Working marks behind.
                 ConvertStage = LinkStage = ArrangementStage = SaveStage = StageEm.Inactive;
                 // A new cancellation object is made per run; its callback throws
                 // OperationCanceledException, which the task catches and swallows, so a cancelled
@@ -96,13 +96,13 @@ namespace UiPathCnv.ViewModels
                         // The convertor calls these from the worker thread; each stage change is
                         // marshalled to the UI dispatcher before the bound stage property is set.
                         var progessCallback = new ProgessCallback(
-                            new StartEndCallback(() => App.Current.Dispatcher.Invoke(() =>ConvertStage = StageEm.Process),
+                            new StartEndCallback(() => App.Current.Dispatcher.Invoke(() =>ConvertStage = StageEm.Working),
                                                  () => App.Current.Dispatcher.Invoke(() =>ConvertStage = StageEm.Done)),
-                            new StartEndCallback(() => App.Current.Dispatcher.Invoke(() =>LinkStage = StageEm.Process),
+                            new StartEndCallback(() => App.Current.Dispatcher.Invoke(() =>LinkStage = StageEm.Working),
                                                  () => App.Current.Dispatcher.Invoke(() =>LinkStage = StageEm.Done)),
-                            new StartEndCallback(() => App.Current.Dispatcher.Invoke(() =>ArrangementStage = StageEm.Process),
+                            new StartEndCallback(() => App.Current.Dispatcher.Invoke(() =>ArrangementStage = StageEm.Working),
                                                  () => App.Current.Dispatcher.Invoke(() =>ArrangementStage = StageEm.Done)),
-                            new StartEndCallback(() => App.Current.Dispatcher.Invoke(() =>SaveStage = StageEm.Process),
+                            new StartEndCallback(() => App.Current.Dispatcher.Invoke(() =>SaveStage = StageEm.Working),
                                                  () => App.Current.Dispatcher.Invoke(() =>SaveStage = StageEm.Done)));
                         ConvertSettings convertSettings = new(Settings.Default.IsCleanProjectResultFolder,
                             Settings.Default.IsCollapsedToDoContainers,
@@ -116,6 +116,7 @@ namespace UiPathCnv.ViewModels
                         var result = _convertor.Convert(Settings.Default.UIPathProjectFile, Settings.Default.ResultFolder, convertSettings,
                             messageToLog => LogText += messageToLog + Environment.NewLine, _cancellation,
                             progessCallback, stats);
+                        App.Current.Dispatcher.Invoke(() => SyntaxTree = result.SyntaxTree);
                         // The folder is opened only when the option is on and the result file
                         // really exists, so a run that produced no project file opens nothing.
                         if (Settings.Default.IsOpenFolderAfterConvert && File.Exists(result.SherpaProjectFilePath))

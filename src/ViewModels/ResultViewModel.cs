@@ -89,5 +89,14 @@ namespace UiPathCnv.ViewModels
 
         public IRelayCommand FinishCommand { get; }
             = new RelayCommand(() => Application.Current.Shutdown());
+
+        /// <summary>
+        /// The names of the properties that raise PropertyChanged.
+        /// </summary>
+        private static class ID
+        {
+            public const string _sherpaProjectFilePath = nameof(ResultViewModel._sherpaProjectFilePath);
+            public const string LogText = nameof(ResultViewModel.LogText);
+        }
     }
 }

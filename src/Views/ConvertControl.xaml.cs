@@ -2,6 +2,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using UiPathCnv.Properties;
+using UiPathCnv.ViewModels;
 
 namespace UiPathCnv.Views;
 
@@ -19,4 +20,12 @@ public partial class ConvertControl : UserControl
         InitializeComponent();
     }
     #endregion [.ctor().]
+
+    #region [.Events handlers.]
+    private void UIPathProjectFile_Error(object sender, ValidationErrorEventArgs e) =>
+        ((ConvertViewModel)DataContext).HasErrorUIPathProjectFile = Validation.GetHasError((DependencyObject)sender);
+
+    private void ResultFolder_Error(object sender, ValidationErrorEventArgs e) =>
+        ((ConvertViewModel)DataContext).HasErrorSherpaProjectFolder = Validation.GetHasError((DependencyObject)sender);
+    #endregion [.Events handlers.]
 }
