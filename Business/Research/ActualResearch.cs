@@ -1,5 +1,4 @@
 using System.Text;
-using System.Xml.Linq;
 using UiPathCnv.Business.Sherpa;
 using UiPathCnv.Business.UiPath;
 
@@ -14,8 +13,7 @@ public static class ActualResearch
     /// </summary>
     public static void UiPathXmlTest1(string sourceToolBoxXamlPath, ref string destProjectJsonPath)
     {
-        HashSet<string> toolboxBlocks = XDocument.Load(sourceToolBoxXamlPath).Root!.Elements("Block")
-            .Select(b => b.Attribute("Name")!.Value).ToHashSet();
+        HashSet<string> toolboxBlocks = CsClassesCreater.LoadBlocks(sourceToolBoxXamlPath).Select(b => b.Attribute("Name")!.Value).ToHashSet();
         UiPathProject project = UiPathProject.Load(destProjectJsonPath);
 
         StringBuilder sb = new StringBuilder();

@@ -30,7 +30,12 @@ public class CsClassesCreater(Func<string> mainToolboxXamlFile)
         Classes(Distinct("Connection"), connection => connection.Attribute("Name")!.Value + "Connection",
                 connection => ["public object? Target { get; set; }"]);
 
-    private IEnumerable<XElement> LoadBlocks() => XDocument.Load(mainToolboxXamlFile()).Root!.Elements("Block");
+    private IEnumerable<XElement> LoadBlocks() => LoadBlocks(mainToolboxXamlFile());
+
+    /// <summary>
+    /// The Block elements of a toolbox file.
+    /// </summary>
+    internal static IEnumerable<XElement> LoadBlocks(string toolboxFile) => XDocument.Load(toolboxFile).Root!.Elements("Block");
 
     private IEnumerable<XElement> Distinct(string kind) =>
         LoadBlocks().Elements(kind).DistinctBy(e => e.Attribute("Name")!.Value);
