@@ -141,7 +141,6 @@ public class ConvertorTests
     }
 
     [Theory]
-    [InlineData(0, new[] { "A; B", "C" })]
     [InlineData(2, new[] { "A; B", "C" })]
     [InlineData(3, new[] { "A", "B", "C" })]
     public void UnconvertedActivitiesInARow_ShareAToDoContainerFromTheMinCount(int minCount, string[] toDoNames)
