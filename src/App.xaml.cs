@@ -1,6 +1,8 @@
+using System.IO;
 using System.Windows;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection;
+using SherpaCore;
 using UiPathCnv.Business.Research;
 using UiPathCnv.Business.Sherpa;
 using UiPathCnv.Infrastructure;
@@ -19,7 +21,7 @@ public partial class App : Application
         Ioc.Default.ConfigureServices(new ServiceCollection()
             .AddSingleton<INavigationService, NavigationService>()
             .AddSingleton<IConvertor, Convertor>()
-            .AddSingleton(new CsClassesCreater(() => Settings.Default.MainToolboxXamlFile))
+            .AddSingleton(new CsClassesCreater(() => Path.Combine(AppData.AppDatasFolder, Settings.Default.MainToolboxXamlFile)))
             .AddSingleton<MainPageViewModel>()
             .AddSingleton<ChooseUIPathProjectViewModel>()
             .AddSingleton<ChooseResultFolderAndConvertingViewModel>()

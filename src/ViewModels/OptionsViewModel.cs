@@ -16,7 +16,7 @@ namespace UiPathCnv.ViewModels
             {
                 // The setting may hold a path relative to the app data folder, so it is made
                 // absolute before choosing the dialog's start folder.
-                var filePath = FileHelper.GetAbsolutePath(Settings.Default.MainToolboxXamlFile);
+                var filePath = Path.Combine(AppData.AppDatasFolder, Settings.Default.MainToolboxXamlFile);
                 var dlg = new Microsoft.Win32.OpenFileDialog();
                 dlg.InitialDirectory = FileHelper.GetInitialFolderForFile(filePath, AppData.AppDatasFolder);
                 dlg.DefaultExt = ".xaml";

@@ -79,9 +79,9 @@ namespace UiPathCnv.ViewModels
             {
                 try
                 {
-                    // A relative setting such as the default app_data path resolves against the
-                    // process working directory.
-                    string sourceToolBoxXamlPath = Settings.Default.MainToolboxXamlFile;
+                    // A relative setting, such as the default app_data path or the file chosen on
+                    // the options page, resolves against the app data folder.
+                    string sourceToolBoxXamlPath = Path.Combine(AppData.AppDatasFolder, Settings.Default.MainToolboxXamlFile);
                     string destProjectJsonPath = Settings.Default.UIPathProjectFile;
                     // Whatever the call writes back through the ref argument stays in this local
                     // and is never stored in the settings.
@@ -107,7 +107,7 @@ namespace UiPathCnv.ViewModels
         /// Checks the disk on every read, so the result follows the file as it appears or
         /// disappears.
         /// </summary>
-        public bool CanCreateCsClasses => File.Exists(Settings.Default.MainToolboxXamlFile);
+        public bool CanCreateCsClasses => File.Exists(Path.Combine(AppData.AppDatasFolder, Settings.Default.MainToolboxXamlFile));
 
         /// <summary>
         /// A 500 Hz tone for 200 ms signals that the clipboard is ready.
