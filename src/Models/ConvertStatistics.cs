@@ -83,36 +83,30 @@ public class ConvertStatistics : UiPathCnv.Business.Sherpa.IConvertStatistics
         if (xBlock.IsBlock)
         {
             string activityName = xBlock.ActivityName;
-            IDictionary<string, int> dic = _TotalActivitiesDic;
             // The total is bumped before the status check, so an unknown status still counts in
             // the total before the exception is thrown.
-            ho(in dic, in activityName);
+            Increment(_TotalActivitiesDic, activityName);
 
             switch (status)
             {
                 case ConvertStatusEm.Converted:
-                    dic = _ConvertedActivitiesDic;
-                    ho(in dic, in activityName);
+                    Increment(_ConvertedActivitiesDic, activityName);
                     break;
 
                 case ConvertStatusEm.Unconverted:
-                    dic = _UnconvertedActivitiesDic;
-                    ho(in dic, in activityName);
+                    Increment(_UnconvertedActivitiesDic, activityName);
                     break;
 
                 case ConvertStatusEm.HalfConverted:
-                    dic = _HalfConvertedActivitiesDic;
-                    ho(in dic, in activityName);
+                    Increment(_HalfConvertedActivitiesDic, activityName);
                     break;
 
                 case ConvertStatusEm.Commented:
-                    dic = _CommentedActivitiesDic;
-                    ho(in dic, in activityName);
+                    Increment(_CommentedActivitiesDic, activityName);
                     break;
 
                 case ConvertStatusEm.Exception:
-                    dic = _ExceptionActivitiesDic;
-                    ho(in dic, in activityName);
+                    Increment(_ExceptionActivitiesDic, activityName);
                     break;
 
                 // Any status outside the five known values throws, so adding a new ConvertStatusEm
@@ -126,7 +120,7 @@ public class ConvertStatistics : UiPathCnv.Business.Sherpa.IConvertStatistics
     /// <summary>
     /// Adds activity to dictionary.
     /// </summary>
-    internal static void ho(in IDictionary<string, int> dic, in string key)
+    internal static void Increment(in IDictionary<string, int> dic, in string key)
     {
         // Increments an existing count or starts a new key at 1; the dictionary holds only counts
         // of at least 1.
