@@ -25,7 +25,7 @@ namespace UiPathCnv.ViewModels
         /// <summary>
         /// The path of the converted target Sherpa project.
         /// </summary>
-        public string _sherpaProjectFilePath
+        public string SherpaProjectFilePath
         {
             get => field;
             private set
@@ -33,7 +33,7 @@ namespace UiPathCnv.ViewModels
                 // An ordinal comparison skips the change notification when the text is identical.
                 if (string.Equals(field, value, StringComparison.Ordinal)) return;
                 field = value;
-                OnPropertyChanged(ID._sherpaProjectFilePath);
+                OnPropertyChanged(ID.SherpaProjectFilePath);
             }
         } = string.Empty;
 
@@ -46,7 +46,7 @@ namespace UiPathCnv.ViewModels
             WeakReferenceMessenger.Default.Register<ConvertResultMessage>(this, (r, m) =>
             {
                 LogText = m.Value.logText;
-                _sherpaProjectFilePath = m.Value.projectFilePath;
+                SherpaProjectFilePath = m.Value.projectFilePath;
             });
         }
 
@@ -65,9 +65,9 @@ namespace UiPathCnv.ViewModels
         {
             // Prefer the converted project's folder, and fall back to the configured result folder
             // when there is no path or the folder no longer exists.
-            string defFolder = string.IsNullOrWhiteSpace(_this._sherpaProjectFilePath)
+            string defFolder = string.IsNullOrWhiteSpace(_this.SherpaProjectFilePath)
                 ? Settings.Default.ResultFolder
-                : Path.GetDirectoryName(_this._sherpaProjectFilePath);
+                : Path.GetDirectoryName(_this.SherpaProjectFilePath);
             // Windows file names cannot contain a colon, so an underscore separates hours and
             // minutes.
             string dateText = DateTime.Now.ToString("yyyy-MM-dd HH_mm");
@@ -95,7 +95,7 @@ namespace UiPathCnv.ViewModels
         /// </summary>
         private static class ID
         {
-            public const string _sherpaProjectFilePath = nameof(ResultViewModel._sherpaProjectFilePath);
+            public const string SherpaProjectFilePath = nameof(ResultViewModel.SherpaProjectFilePath);
             public const string LogText = nameof(ResultViewModel.LogText);
         }
     }
