@@ -51,28 +51,28 @@ namespace UiPathCnv.ViewModels
                 if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     Settings.Default.ResultFolder = dialog.SelectedPath;
-                    _this.OnPropertyChanged(nameof(CanConvert));
+                    OnPropertyChanged(nameof(CanConvert));
                 }
             });
-            BackCommand = new RelayCommand(() => _this._navigationService.GoBack());
+            BackCommand = new RelayCommand(() => _navigationService.GoBack());
             ConvertCommand = new RelayCommand(() =>
             {
                 // Reset all four stage indicators so a repeated run does not start with the
                 // previous run's Done states.
-                _this.ConvertStage = _this.LinkStage = _this.ArrangementStage = _this.SaveStage = StageEm.Inactive;
+                ConvertStage = LinkStage = ArrangementStage = SaveStage = StageEm.Inactive;
 
                 // Cancelling runs this callback, which throws OperationCanceledException. The
                 // empty catch below swallows it, so a cancelled run neither navigates to the
                 // result page nor shows an error box.
-                _this._cancellation = ICancellation.Create(() =>
+                _cancellation = ICancellation.Create(() =>
                 {
                     throw new OperationCanceledException();
                 });
                 // A fresh cancellation object makes CanCancel true again, so the UI has to be told
                 // to re-read it.
-                _this.OnPropertyChanged(nameof(CanCancel));
+                OnPropertyChanged(nameof(CanCancel));
 
-                _this.IsConverting = true;
+                IsConverting = true;
 
                 WeakReferenceMessenger.Default.Send(new UpdateTitleMessage("Converting"));
 
@@ -92,20 +92,20 @@ namespace UiPathCnv.ViewModels
                         // on the UI thread.
                         IProgessCallback progessCallback = new ProgessCallback(
                             new StartEndCallback(
-                                () => Application.Current.Dispatcher.Invoke(() => _this.ConvertStage = StageEm.Working),
-                                () => Application.Current.Dispatcher.Invoke(() => _this.ConvertStage = StageEm.Done)
+                                () => Application.Current.Dispatcher.Invoke(() => ConvertStage = StageEm.Working),
+                                () => Application.Current.Dispatcher.Invoke(() => ConvertStage = StageEm.Done)
                             ),
                             new StartEndCallback(
-                                () => Application.Current.Dispatcher.Invoke(() => _this.LinkStage = StageEm.Working),
-                                () => Application.Current.Dispatcher.Invoke(() => _this.LinkStage = StageEm.Done)
+                                () => Application.Current.Dispatcher.Invoke(() => LinkStage = StageEm.Working),
+                                () => Application.Current.Dispatcher.Invoke(() => LinkStage = StageEm.Done)
                             ),
                             new StartEndCallback(
-                                () => Application.Current.Dispatcher.Invoke(() => _this.ArrangementStage = StageEm.Working),
-                                () => Application.Current.Dispatcher.Invoke(() => _this.ArrangementStage = StageEm.Done)
+                                () => Application.Current.Dispatcher.Invoke(() => ArrangementStage = StageEm.Working),
+                                () => Application.Current.Dispatcher.Invoke(() => ArrangementStage = StageEm.Done)
                             ),
                             new StartEndCallback(
-                                () => Application.Current.Dispatcher.Invoke(() => _this.SaveStage = StageEm.Working),
-                                () => Application.Current.Dispatcher.Invoke(() => _this.SaveStage = StageEm.Done)
+                                () => Application.Current.Dispatcher.Invoke(() => SaveStage = StageEm.Working),
+                                () => Application.Current.Dispatcher.Invoke(() => SaveStage = StageEm.Done)
                             )
                         );
                         ConvertSettings settings = new ConvertSettings(
@@ -117,12 +117,12 @@ namespace UiPathCnv.ViewModels
                         );
                         ConvertStatistics statistics = new ConvertStatistics();
 
-                        ConvertResult result = _this._convertor.Convert(
+                        ConvertResult result = _convertor.Convert(
                             Settings.Default.UIPathProjectFile,
                             Settings.Default.ResultFolder,
                             settings,
                             (string messageToLog) => logText += messageToLog + Environment.NewLine,
-                            _this._cancellation,
+                            _cancellation,
                             progessCallback,
                             statistics);
 
@@ -145,7 +145,7 @@ namespace UiPathCnv.ViewModels
                         // active before the message carries the log text and the project path.
                         Application.Current.Dispatcher.Invoke(() =>
                         {
-                            _this._navigationService.NavigateToView("ResultPage");
+                            _navigationService.NavigateToView("ResultPage");
                             WeakReferenceMessenger.Default.Send(new ConvertResultMessage((logText, result.SherpaProjectFilePath!)));
                         });
                     }
@@ -172,7 +172,7 @@ namespace UiPathCnv.ViewModels
 
                         // This setter raises PropertyChanged from the worker thread, unlike the
                         // stage properties, which are set on the UI thread.
-                        _this.IsConverting = false;
+                        IsConverting = false;
                     }
                 });
             });
@@ -180,10 +180,10 @@ namespace UiPathCnv.ViewModels
             {
                 // This assumes a conversion has started, because _cancellation is null until
                 // ConvertCommand runs. CanCancel guards the button binding against that.
-                _this._cancellation!.Cancel();
+                _cancellation!.Cancel();
 
                 // After Cancel, IsCancellationRequested turns true, so CanCancel becomes false.
-                _this.OnPropertyChanged(nameof(CanCancel));
+                OnPropertyChanged(nameof(CanCancel));
             });
             // The commands above read these fields only when they run, so assigning them after the
             // commands are built is enough.

@@ -44,15 +44,15 @@ namespace UiPathCnv.ViewModels
           UiPathCnv.Properties.Settings.Default.UIPathProjectFile = dialog.FileName;
         }
       });
-      BackCommand = new RelayCommand(() => _this._navigationService.GoBack());
-      NextPageCommand = new RelayCommand(() => _this._navigationService.NavigateToView("ChooseResultFolderPage"));
+      BackCommand = new RelayCommand(() => _navigationService.GoBack());
+      NextPageCommand = new RelayCommand(() => _navigationService.NavigateToView("ChooseResultFolderPage"));
 
       CollectStatisticsCommand = new RelayCommand(() =>
       {
         // create the multi-threaded _cancellation
-        _this._cancellation = ICancellation.Create(() => throw new OperationCanceledException());
-        _this.OnPropertyChanged("CanCancel");
-        _this.IsConverting = true;
+        _cancellation = ICancellation.Create(() => throw new OperationCanceledException());
+        OnPropertyChanged("CanCancel");
+        IsConverting = true;
         WeakReferenceMessenger.Default.Send(new Infrastructure.UpdateTitleMessage("Collect statistics... please wait"));
         Task.Factory.StartNew(() =>
         {
@@ -63,11 +63,11 @@ namespace UiPathCnv.ViewModels
             Statistics statistics = new Statistics();
             // The log callback appends to a local string on the worker thread, and the dispatcher
             // only reads it after CollectStatistics returns.
-            _this._convertor.CollectStatistics(UiPathCnv.Properties.Settings.Default.UIPathProjectFile, (string messageToLog) =>
+            _convertor.CollectStatistics(UiPathCnv.Properties.Settings.Default.UIPathProjectFile, (string messageToLog) =>
             {
               logText += messageToLog + Environment.NewLine;
             },
-            _this._cancellation,
+            _cancellation,
             statistics);
 
             logText += "Done! Elapsed time: " + stopwatch.Elapsed.ToString(@"hh\:mm\:ss") + ".";
@@ -80,7 +80,7 @@ namespace UiPathCnv.ViewModels
               // For a file at C:\a\proj\project.json this yields "proj", the name of the folder
               // holding the project file.
               string folderNameWithUiPathProjectFile = Path.GetFileName(Path.GetDirectoryName(UiPathCnv.Properties.Settings.Default.UIPathProjectFile));
-              _this._navigationService.NavigateToView("ResultPage");
+              _navigationService.NavigateToView("ResultPage");
               // The log and folder name travel as one tuple message, so ResultPage must already be
               // navigated to and subscribed before this send, hence navigation comes first.
               WeakReferenceMessenger.Default.Send(new ConvertResultMessage(new ValueTuple<string, string>(logText, folderNameWithUiPathProjectFile)));
@@ -107,7 +107,7 @@ namespace UiPathCnv.ViewModels
               WeakReferenceMessenger.Default.Send(new UpdateTitleMessage("Results page"));
             });
             // This setter raises PropertyChanged from the worker thread, outside the dispatcher.
-            _this.IsConverting = false;
+            IsConverting = false;
           }
         });
       });
@@ -117,11 +117,11 @@ namespace UiPathCnv.ViewModels
       {
         // CancelCommand assumes CollectStatisticsCommand ran first; _cancellation is null until
         // then.
-        _this._cancellation.Cancel();
-        _this.OnPropertyChanged("CanCancel");
+        _cancellation.Cancel();
+        OnPropertyChanged("CanCancel");
       });
 
-      // The command lambdas read these fields through _this only when invoked, so assigning them
+      // The command lambdas read these fields only when invoked, so assigning them
       // after the commands are built is fine.
       _navigationService = navigationService;
       _convertor = convertor;

@@ -25,7 +25,7 @@ namespace UiPathCnv.ViewModels
                     // The generated code goes onto the clipboard. Any failure here or in the copy
                     // is shown in a dialog with its inner exceptions instead of escaping the
                     // command.
-                    string bufferText = _this._csClassesCreater.CreateBlocksClasses();
+                    string bufferText = _csClassesCreater.CreateBlocksClasses();
                     Clipboard.SetDataObject(bufferText);
 
                     finishMessage();
@@ -43,7 +43,7 @@ namespace UiPathCnv.ViewModels
             {
                 try
                 {
-                    string bufferText = _this._csClassesCreater.CreatePropertiesClasses();
+                    string bufferText = _csClassesCreater.CreatePropertiesClasses();
                     Clipboard.SetDataObject(bufferText);
 
                     finishMessage();
@@ -61,7 +61,7 @@ namespace UiPathCnv.ViewModels
             {
                 try
                 {
-                    string bufferText = _this._csClassesCreater.CreateConnectionsClasses();
+                    string bufferText = _csClassesCreater.CreateConnectionsClasses();
                     Clipboard.SetDataObject(bufferText);
 
                     finishMessage();

@@ -5,7 +5,7 @@ namespace Universal.UI;
 
 /// <summary>
 /// An observable view model whose static <see cref="_this"/> is the instance last made, so that
-/// command lambdas and property initializers reach their (singleton) view model.
+/// property initializers reach their (singleton) view model.
 /// </summary>
 public abstract class BaseViewModel<T> : ObservableObject where T : BaseViewModel<T>
 {
