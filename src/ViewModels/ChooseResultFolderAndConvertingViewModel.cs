@@ -193,17 +193,17 @@ namespace UiPathCnv.ViewModels
 
         public string Title { get; }
 
-        private bool __hasErrorSherpaProjectFolder;
+        private bool _hasErrorSherpaProjectFolder;
         public bool HasErrorSherpaProjectFolder
         {
-            get => __hasErrorSherpaProjectFolder;
+            get => _hasErrorSherpaProjectFolder;
             set
             {
                 // Changing the error flag also changes CanConvert, so both notifications are
                 // raised.
-                if (__hasErrorSherpaProjectFolder == value)
+                if (_hasErrorSherpaProjectFolder == value)
                     return;
-                __hasErrorSherpaProjectFolder = value;
+                _hasErrorSherpaProjectFolder = value;
                 OnPropertyChanged(nameof(CanConvert));
                 OnPropertyChanged(nameof(HasErrorSherpaProjectFolder));
             }
@@ -228,67 +228,67 @@ namespace UiPathCnv.ViewModels
         /// </summary>
         public bool CanCancel => _cancellation is not null && !_cancellation.IsCancellationRequested;
 
-        private bool __isConverting;
+        private bool _isConverting;
         public bool IsConverting
         {
-            get => __isConverting;
+            get => _isConverting;
             private set
             {
-                if (__isConverting == value)
+                if (_isConverting == value)
                     return;
-                __isConverting = value;
+                _isConverting = value;
                 OnPropertyChanged(nameof(IsConverting));
             }
         }
 
-        private StageEm __convertStage = StageEm.Inactive;
+        private StageEm _convertStage = StageEm.Inactive;
         public StageEm ConvertStage
         {
-            get => __convertStage;
+            get => _convertStage;
             private set
             {
-                if (__convertStage == value)
+                if (_convertStage == value)
                     return;
-                __convertStage = value;
+                _convertStage = value;
                 OnPropertyChanged(nameof(ConvertStage));
             }
         }
 
-        private StageEm __linkStage = StageEm.Inactive;
+        private StageEm _linkStage = StageEm.Inactive;
         public StageEm LinkStage
         {
-            get => __linkStage;
+            get => _linkStage;
             private set
             {
-                if (__linkStage == value)
+                if (_linkStage == value)
                     return;
-                __linkStage = value;
+                _linkStage = value;
                 OnPropertyChanged(nameof(LinkStage));
             }
         }
 
-        private StageEm __arrangementStage = StageEm.Inactive;
+        private StageEm _arrangementStage = StageEm.Inactive;
         public StageEm ArrangementStage
         {
-            get => __arrangementStage;
+            get => _arrangementStage;
             private set
             {
-                if (__arrangementStage == value)
+                if (_arrangementStage == value)
                     return;
-                __arrangementStage = value;
+                _arrangementStage = value;
                 OnPropertyChanged(nameof(ArrangementStage));
             }
         }
 
-        private StageEm __saveStage = StageEm.Inactive;
+        private StageEm _saveStage = StageEm.Inactive;
         public StageEm SaveStage
         {
-            get => __saveStage;
+            get => _saveStage;
             private set
             {
-                if (__saveStage == value)
+                if (_saveStage == value)
                     return;
-                __saveStage = value;
+                _saveStage = value;
                 OnPropertyChanged(nameof(SaveStage));
             }
         }
