@@ -22,17 +22,13 @@ public partial class AboutControl : UserControl
     {
         public IRelayCommand OpenMySite { get; } = new RelayCommand(() =>
         {
-            try
+            // UseShellExecute must be true to open a URL in the default browser; otherwise
+            // Process.Start treats the URL as an executable path.
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo()
             {
-                // UseShellExecute must be true to open a URL in the default browser; otherwise
-                // Process.Start treats the URL as an executable path.
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo()
-                {
-                    FileName = "https://vendor.example",
-                    UseShellExecute = true
-                });
-            }
-            finally { }
+                FileName = "https://vendor.example",
+                UseShellExecute = true
+            });
         });
 
         public AboutViewModel()
