@@ -44,9 +44,7 @@ namespace UiPathCnv.ViewModels
             {
                 using FolderBrowserDialog dialog = new();
 
-                string path = Settings.Default.ResultFolder;
-
-                dialog.SelectedPath = FileHelper.GetInitialFolderForFolder(path);
+                dialog.SelectedPath = FileHelper.GetInitialFolderForFolder(Settings.Default.ResultFolder);
 
                 if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {

@@ -83,7 +83,7 @@ namespace UiPathCnv.ViewModels
               _navigationService.NavigateToView("ResultPage");
               // The log and folder name travel as one tuple message, so ResultPage must already be
               // navigated to and subscribed before this send, hence navigation comes first.
-              WeakReferenceMessenger.Default.Send(new ConvertResultMessage(new ValueTuple<string, string>(logText, folderNameWithUiPathProjectFile)));
+              WeakReferenceMessenger.Default.Send(new ConvertResultMessage((logText, folderNameWithUiPathProjectFile)));
             });
           }
           catch (OperationCanceledException)
@@ -93,8 +93,7 @@ namespace UiPathCnv.ViewModels
           {
             Application.Current.Dispatcher.Invoke(() =>
             {
-              string exception = ex.ToString();
-              Xceed.Wpf.Toolkit.MessageBox.Show(Application.Current.MainWindow, exception, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+              Xceed.Wpf.Toolkit.MessageBox.Show(Application.Current.MainWindow, ex.ToString(), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             });
           }
           finally

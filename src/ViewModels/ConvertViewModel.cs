@@ -121,8 +121,7 @@ namespace UiPathCnv.ViewModels
                         // really exists, so a run that produced no project file opens nothing.
                         if (Settings.Default.IsOpenFolderAfterConvert && File.Exists(result.SherpaProjectFilePath))
                         {
-                            var file = result.SherpaProjectFilePath;
-                            Explorer.OpenFolderAndSelectItem(file);
+                            Explorer.OpenFolderAndSelectItem(result.SherpaProjectFilePath);
                         }
                         // Elapsed time is formatted as hours, minutes and seconds; a run of 75
                         // seconds shows as 00:01:15.

@@ -33,8 +33,8 @@ public partial class MainWindow : NavigationWindow
             Properties.Settings.Default.MainToolboxXamlFile = AppData.DefaultMainToolboxXamlFilePath;
         }
 
-        // The message value must be a string; it replaces the title suffix after " > ".
-        WeakReferenceMessenger.Default.Register<UpdateTitleMessage>(this, (r, m) => Title = mainTitle + " > " + (string)m.Value);
+        // The message value replaces the title suffix after " > ".
+        WeakReferenceMessenger.Default.Register<UpdateTitleMessage>(this, (r, m) => Title = mainTitle + " > " + m.Value);
         DataContext = this;
     }
     #endregion [.ctor().]
